@@ -78,6 +78,7 @@ namespace RDPsService
 
         public RDPsHelperService()
         {
+            InitializeComponent();
         }
 
         #region start / stop 
@@ -256,7 +257,7 @@ namespace RDPsService
         }
         string VerifyToken_GetTokenFromWeb()
         {
-            string newtoken = QueryURL("https://service.vendor.example/registerclient.php");
+            string newtoken = QueryURL(GetServer_FromRegistry() + "registerclient.php");
             string tokenResult = VerifyTokenValid(newtoken);
             AddToLog_Info("Token received from web", event_Config_Token_GotNewFromWeb);
             return tokenResult;
@@ -303,6 +304,20 @@ namespace RDPsService
         #endregion Verify token
 
         #region Query URL, Local IP
+        string GetServer_FromRegistry() // Base address of the web service, default the vendor's
+        {
+            try
+            {
+                RegistryKey regSet = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Microsoft.Win32.RegistryView.Registry32).OpenSubKey(@"SOFTWARE\RDPs", RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ExecuteKey);
+                string server = (string)regSet.GetValue("server", "https://service.vendor.example/");
+                regSet.Close();
+                return server;
+            }
+            catch (Exception)
+            {
+                return "https://service.vendor.example/";
+            }
+        }
         private string QueryURL(string pURL, string pPost = "")
         {
             ServicePointManager.SecurityProtocol = SecurityProtocolType.SystemDefault;
@@ -342,7 +357,7 @@ namespace RDPsService
         }
         private string UploadAccessTries(string pAccessTries)
         {
-            return QueryURL("https://service.vendor.example/reportaccesstries.php", "data=" + Base64Encode(pAccessTries));
+            return QueryURL(GetServer_FromRegistry() + "reportaccesstries.php", "data=" + Base64Encode(pAccessTries));
         }
         #endregion Query URL, Local IP
        
@@ -372,7 +387,7 @@ namespace RDPsService
         private string GetIP()
         {
             string result = "";
-            result = QueryURL("https://service.vendor.example/getip.php","lastip="+ mIP + "&lanip=" + GetLocalIPAddress());
+            result = QueryURL(GetServer_FromRegistry() + "getip.php","lastip="+ mIP + "&lanip=" + GetLocalIPAddress());
 
             // Get IP address
             string ip = GetIP_GetItem(result, "IP=");
@@ -447,7 +462,7 @@ namespace RDPsService
                     File.Delete(tempfile);
                     using (WebClient webClient = new WebClient())
                     {
-                        webClient.DownloadFile("https://service.vendor.example/RDPsServiceSetup.exe", tempfile);
+                        webClient.DownloadFile(GetServer_FromRegistry() + "RDPsServiceSetup.exe", tempfile);
                     }                    
 
                     // Update
