@@ -21,6 +21,7 @@ namespace RDPsService
         #region consts
         const string mNameInEventLog = "RDP SeltaTor Pro V1.04";
         const string mNameHttpAgent = "RDPs - SeltaTor Pro V1.04";
+        const string mDefaultServer = "https://service.vendor.example/";
         const int event_StartApp = 100;
         const int event_TokenSet = 101;
         const int event_HoneypotPortSet = 102;
@@ -304,18 +305,18 @@ namespace RDPsService
         #endregion Verify token
 
         #region Query URL, Local IP
-        string GetServer_FromRegistry() // Base address of the web service, default the vendor's
+        string GetServer_FromRegistry() // Base address of the web service
         {
             try
             {
                 RegistryKey regSet = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Microsoft.Win32.RegistryView.Registry32).OpenSubKey(@"SOFTWARE\RDPs", RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ExecuteKey);
-                string server = (string)regSet.GetValue("server", "https://service.vendor.example/");
+                string server = (string)regSet.GetValue("server", mDefaultServer);
                 regSet.Close();
                 return server;
             }
             catch (Exception)
             {
-                return "https://service.vendor.example/";
+                return mDefaultServer;
             }
         }
         private string QueryURL(string pURL, string pPost = "")
