@@ -135,7 +135,7 @@ namespace RDPsService.Tests
         }
 
         [Fact]
-        public void HoneypotBlocksAndQueuesConnection()
+        public void HoneypotBlocksAndLogsConnection()
         {
             int port = UseFreeHoneypotPort();
             mService.Start();
