@@ -87,7 +87,7 @@ namespace RDPsService
         {
             AddToLog_Info(mNameInEventLog, event_StartApp);
 
-            File.Delete(Path.GetTempPath() + "RDPsServiceSetup.exe");
+            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(RDPsHelperService).Assembly.Location), "RDPsServiceSetup.exe"));
 
             // Init HoneyPot
             InitHoneyPot();
@@ -110,6 +110,7 @@ namespace RDPsService
                 mTimerCheckIP.Stop();
                 mTimerCheckIP = null;
             }
+            if (mTcpListener is object) mTcpListener.Stop();
             AddToLog_Info("Stop", event_StopApp);
         }
         #endregion start / stop 
@@ -213,8 +214,14 @@ namespace RDPsService
         #region timers
         private void timerCheckIP(object sender, System.Timers.ElapsedEventArgs e)
         {
-            timerCheckIPRun();
-            mTimerCheckIP.Start();
+            try
+            {
+                timerCheckIPRun();
+            }
+            finally
+            {
+                if (mTimerCheckIP is object) mTimerCheckIP.Start();
+            }
         }
         private void timerCheckRDPHoneypot(object sender, System.Timers.ElapsedEventArgs e)
         {
@@ -296,7 +303,7 @@ namespace RDPsService
         {
             string domainName = IPGlobalProperties.GetIPGlobalProperties().DomainName;
             string hostName = Dns.GetHostName();
-            domainName = "." + domainName;
+            if (domainName.Length > 0) domainName = "." + domainName;
             if (!hostName.EndsWith(domainName)) 
                 hostName += domainName;
 
@@ -458,8 +465,8 @@ namespace RDPsService
                 AddToLog_Info("New Version on Server (" + Version + " -> " + VersionOnServer + "). Installing Update", event_AutoUpdate_Found);
                 try
                 {
-                    // Download
-                    string tempfile = Path.GetTempPath()+"RDPsServiceSetup.exe";
+                    // Download into the service's own folder, not the shared temp folder
+                    string tempfile = Path.Combine(Path.GetDirectoryName(typeof(RDPsHelperService).Assembly.Location), "RDPsServiceSetup.exe");
                     File.Delete(tempfile);
                     using (WebClient webClient = new WebClient())
                     {
@@ -495,12 +502,14 @@ namespace RDPsService
 
                 try
                 {
-                    TcpClient client = mTcpListener.AcceptTcpClient();
-                    client.SendTimeout = 500;
-                    client.ReceiveTimeout = 500;
-                    client.Client.Send(Encoding.ASCII.GetBytes("RDPs - Your connection has been blocked"));
-                    tmpIP = IPAddress.Parse(((IPEndPoint)client.Client.RemoteEndPoint).Address.ToString()).ToString();
-                    client.Client.Close();
+                    using (TcpClient client = mTcpListener.AcceptTcpClient())
+                    {
+                        client.SendTimeout = 500;
+                        client.ReceiveTimeout = 500;
+                        client.Client.Send(Encoding.ASCII.GetBytes("RDPs - Your connection has been blocked"));
+                        tmpIP = IPAddress.Parse(((IPEndPoint)client.Client.RemoteEndPoint).Address.ToString()).ToString();
+                        client.Client.Close();
+                    }
                     AddToLog_Warning("Access trial from IP " + tmpIP + " has been blocked", event_HoneypotBlocked);
                 }
                 catch (Exception e)

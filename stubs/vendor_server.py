@@ -3,7 +3,7 @@
 POST /registerclient.php, /getip.php, /reportaccesstries.php (fields token, host, ... as the service
 sends them); GET /RDPsServiceSetup.exe serves the setup stand-in.
 Usage: vendor_server.py PORT TOKENFILE [--version 1.04] [--setup FILE] [--tries FILE]"""
-import argparse, base64, http.server, os, secrets, string
+import argparse, base64, http.server, os, secrets, string, urllib.parse
 
 args = argparse.ArgumentParser()
 args.add_argument("port", type=int)
@@ -33,9 +33,8 @@ class Handler(http.server.BaseHTTPRequestHandler):
             self.send_error(404)
 
     def do_POST(self):
-        # The service sends its fields unescaped: split on the first "=" only, keep "+" as it is.
         body = self.rfile.read(int(self.headers.get("Content-Length", 0))).decode()
-        fields = dict(f.split("=", 1) for f in body.split("&") if "=" in f)
+        fields = dict(urllib.parse.parse_qsl(body))
         token = fields.get("token", "")
         if self.path == "/registerclient.php":
             token = "".join(secrets.choice(string.ascii_letters + string.digits) for _ in range(32))

@@ -231,8 +231,8 @@ namespace RDPsService.Tests
         [Fact]
         public void NewerVersionRunsSetupAndStopsService()
         {
-            string setup = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RDPsServiceSetup.exe");
-            string downloaded = Path.Combine(Path.GetTempPath(), "RDPsServiceSetup.exe");
+            string setup = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "served", "RDPsServiceSetup.exe");
+            string downloaded = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RDPsServiceSetup.exe");
             UseFreeHoneypotPort();
             UseKnownToken();
             StartVendor("--version 1.05 --setup \"" + setup + "\"");
