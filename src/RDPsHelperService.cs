@@ -1,7 +1,6 @@
 using Microsoft.Win32;
 using System;
 using System.IO;
-using System.Linq;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
