@@ -72,8 +72,8 @@ namespace RDPsService
         string mToken = "";
         string mLastReadIP = "";
 
-        string mReportAssessTry = "";
-        private readonly object mReportAssessTryLock = new object();
+        string mReportAccessTry = "";
+        private readonly object mReportAccessTryLock = new object();
         #endregion local fields
 
         public RDPsHelperService()
@@ -434,12 +434,12 @@ namespace RDPsService
                 }
             }
 
-            // Upload access tryggs
+            // Upload access tries
             string LocalAccessTries = "";
-            lock (mReportAssessTryLock)
+            lock (mReportAccessTryLock)
             {
-                LocalAccessTries = mReportAssessTry;
-                mReportAssessTry = "";
+                LocalAccessTries = mReportAccessTry;
+                mReportAccessTry = "";
             }
             if (LocalAccessTries.Length > 0)
             {
@@ -447,9 +447,9 @@ namespace RDPsService
                 if (result != "OK")
                 {
                     AddToLog_Warning("Problem sending access tries (" + result + ")", event_HoneypotSendError);
-                    lock (mReportAssessTryLock)
+                    lock (mReportAccessTryLock)
                     {
-                        mReportAssessTry += LocalAccessTries; // Add back, so it can be sent with next batch
+                        mReportAccessTry += LocalAccessTries; // Add back, so it can be sent with next batch
                     }
                 }
                 else
@@ -518,9 +518,9 @@ namespace RDPsService
 
                 if (tmpIP.Length > 0)
                 {
-                    lock(mReportAssessTryLock)
+                    lock(mReportAccessTryLock)
                     {
-                        mReportAssessTry += ";" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + tmpIP + ";";
+                        mReportAccessTry += ";" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + tmpIP + ";";
                     }
                 }
             }
