@@ -192,8 +192,7 @@ namespace RDPsService
         }
         int InitHoneyPot()
         {
-            int port = 0;
-            port = InitHoneyPot_GetFromRegistry();
+            int port = InitHoneyPot_GetFromRegistry();
 
             try
             {
@@ -393,8 +392,7 @@ namespace RDPsService
         }
         private string GetIP()
         {
-            string result = "";
-            result = QueryURL(GetServer_FromRegistry() + "getip.php","lastip="+ mIP + "&lanip=" + GetLocalIPAddress());
+            string result = QueryURL(GetServer_FromRegistry() + "getip.php","lastip="+ mIP + "&lanip=" + GetLocalIPAddress());
 
             // Get IP address
             string ip = GetIP_GetItem(result, "IP=");
@@ -506,7 +504,7 @@ namespace RDPsService
                         client.SendTimeout = 500;
                         client.ReceiveTimeout = 500;
                         client.Client.Send(Encoding.ASCII.GetBytes("RDPs - Your connection has been blocked"));
-                        tmpIP = IPAddress.Parse(((IPEndPoint)client.Client.RemoteEndPoint).Address.ToString()).ToString();
+                        tmpIP = ((IPEndPoint)client.Client.RemoteEndPoint).Address.ToString();
                         client.Client.Close();
                     }
                     AddToLog_Warning("Access trial from IP " + tmpIP + " has been blocked", event_HoneypotBlocked);
