@@ -330,7 +330,7 @@ namespace RDPsService
             try
             {
                 System.Net.HttpWebRequest request = (HttpWebRequest)System.Net.WebRequest.Create(pURL);
-                request.Timeout = event_Debug;
+                request.Timeout = 5000;
                 request.UserAgent = mNameHttpAgent;
                 request.Method = "POST";
                 request.ContentType = "application/x-www-form-urlencoded";
