@@ -121,7 +121,7 @@ namespace RDPsService.Tests
         }
         #endregion fixture
 
-        #region J1 start / stop, J2 honeypot
+        #region start / stop, honeypot
         [Fact]
         public void StartsHoneypotOnRegistryPortAndLogsStartAndStop()
         {
@@ -151,9 +151,9 @@ namespace RDPsService.Tests
             Assert.Equal("Starting honeypot on port 33389", WaitForEvent(159));
             Assert.Equal("RDPs - Your connection has been blocked", ConnectToHoneypot(33389));
         }
-        #endregion J1 start / stop, J2 honeypot
+        #endregion start / stop, honeypot
 
-        #region J3 token
+        #region token
         [Fact]
         public void RegistersOnceAndReusesToken()
         {
@@ -183,9 +183,9 @@ namespace RDPsService.Tests
             Assert.Null(Settings().GetValue("token"));
             Assert.DoesNotContain(300, EventIds());
         }
-        #endregion J3 token
+        #endregion token
 
-        #region J4 public IP
+        #region public IP
         [Fact]
         public void ReadsPublicIPFromServer()
         {
@@ -205,9 +205,9 @@ namespace RDPsService.Tests
             mService.Start();
             Assert.Equal("Problem reading IP (!Error getting IP: (!Unknown token):)", WaitForEvent(351));
         }
-        #endregion J4 public IP
+        #endregion public IP
 
-        #region J5 report access tries
+        #region report access tries
         [Fact]
         public void RefusedReportIsSentAgainNextRound()
         {
@@ -225,9 +225,9 @@ namespace RDPsService.Tests
             Assert.Single(tries);
             Assert.Matches(@"^;\d{14}_127\.0\.0\.1;$", tries[0]);
         }
-        #endregion J5 report access tries
+        #endregion report access tries
 
-        #region J6 auto-update
+        #region auto-update
         [Fact]
         public void NewerVersionRunsSetupAndStopsService()
         {
@@ -253,6 +253,6 @@ namespace RDPsService.Tests
             Assert.StartsWith("Exception in Update", WaitForEvent(503));
             Assert.DoesNotContain(502, EventIds());
         }
-        #endregion J6 auto-update
+        #endregion auto-update
     }
 }
