@@ -463,15 +463,15 @@ namespace RDPsService
                 try
                 {
                     // Download into the service's own folder, not the shared temp folder
-                    string tempfile = Path.Combine(Path.GetDirectoryName(typeof(RDPsHelperService).Assembly.Location), "RDPsServiceSetup.exe");
-                    File.Delete(tempfile);
+                    string setupFile = Path.Combine(Path.GetDirectoryName(typeof(RDPsHelperService).Assembly.Location), "RDPsServiceSetup.exe");
+                    File.Delete(setupFile);
                     using (WebClient webClient = new WebClient())
                     {
-                        webClient.DownloadFile(GetServer_FromRegistry() + "RDPsServiceSetup.exe", tempfile);
+                        webClient.DownloadFile(GetServer_FromRegistry() + "RDPsServiceSetup.exe", setupFile);
                     }                    
 
                     // Update
-                    var proc1 = Process.Start(tempfile, "/VERYSILENT /NORESTART");                    
+                    var proc1 = Process.Start(setupFile, "/VERYSILENT /NORESTART");                    
                     if (proc1 == null)
                     {
                         AddToLog_Info("Update failed", event_AutoUpdate_ExecFailed);
