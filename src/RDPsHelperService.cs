@@ -71,6 +71,7 @@ namespace RDPsService
         string mIP = "0.0.0.0";
         string mToken = "";
         string mLastReadIP = "";
+        readonly string mSetupFile = Path.Combine(Path.GetDirectoryName(typeof(RDPsHelperService).Assembly.Location), "RDPsServiceSetup.exe"); // Downloaded by the update, deleted at start
 
         string mReportAccessTry = "";
         private readonly object mReportAccessTryLock = new object();
@@ -86,7 +87,7 @@ namespace RDPsService
         {
             AddToLog_Info(mNameInEventLog, event_StartApp);
 
-            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(RDPsHelperService).Assembly.Location), "RDPsServiceSetup.exe"));
+            File.Delete(mSetupFile);
 
             // Init HoneyPot
             InitHoneyPot();
@@ -463,15 +464,14 @@ namespace RDPsService
                 try
                 {
                     // Download into the service's own folder, not the shared temp folder
-                    string setupFile = Path.Combine(Path.GetDirectoryName(typeof(RDPsHelperService).Assembly.Location), "RDPsServiceSetup.exe");
-                    File.Delete(setupFile);
+                    File.Delete(mSetupFile);
                     using (WebClient webClient = new WebClient())
                     {
-                        webClient.DownloadFile(GetServer_FromRegistry() + "RDPsServiceSetup.exe", setupFile);
+                        webClient.DownloadFile(GetServer_FromRegistry() + "RDPsServiceSetup.exe", mSetupFile);
                     }                    
 
                     // Update
-                    var proc1 = Process.Start(setupFile, "/VERYSILENT /NORESTART");                    
+                    var proc1 = Process.Start(mSetupFile, "/VERYSILENT /NORESTART");                    
                     if (proc1 == null)
                     {
                         AddToLog_Info("Update failed", event_AutoUpdate_ExecFailed);
